@@ -1,0 +1,20 @@
+namespace SyvoNo.Triglav {
+  using UnityEngine;
+
+  public class ParticleSystemAutoDestroy : MonoBehaviour {
+    void Start() {
+
+    }
+    void FixedUpdate() {
+      checkParticleSystem();
+    }
+    void checkParticleSystem() {
+      var p = GetComponent<ParticleSystem>();
+      // Needs a ParticleSystem on the same object; IsAlive also counts child systems, so the
+      // object stays until all have finished.
+      if (!p.IsAlive()) {
+        Destroy(this.gameObject);
+      }
+    }
+  }
+}
