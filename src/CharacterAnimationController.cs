@@ -424,9 +424,11 @@ namespace SyvoNo.Triglav
             {
                 var angle = Vector2.Angle(Vector2.left, dirV);
                 // A positive z means dirV lies counter-clockwise from left, so the angle is
-                // flipped to 360 minus the angle. This gives a full 0 to 360 clockwise range.
+                // flipped to 360 minus the angle. This gives a full 0 to 360 clockwise range,
+                // turned back by 45 degrees so each 90-degree bin is centred on its direction.
                 if (Vector3.Cross((Vector3)Vector2.left, (Vector3)dirV).z > 0)
                     angle = 360 - angle;
+                angle = Mathf.Repeat(angle - 45f, 360f);
 
                 if (angle >= 0 && angle < 90)
                 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Sirenix.OdinInspector;
-using Universe;
+using static SyvoNo.Triglav.Universe;
 
 namespace SyvoNo.Triglav
 {

@@ -184,13 +184,13 @@ namespace SyvoNo.Triglav
 		}
 
 		/// <summary>
-		/// Counts calls from child spawners until there is one more call than
-		/// childInstantiateRandomCount, then fires the actions, notifies the parent, and resets
+		/// Counts calls from child spawners until every one of the childInstantiateRandomCount
+		/// children has reported, then fires the actions, notifies the parent, and resets
 		/// both counters for the next run.
 		/// </summary>
 		public void onCompleteInstantiateRandom()
 		{
-			if ( childInstantiateRandomCount >= onCompleteCallbackCount )
+			if ( onCompleteCallbackCount + 1 >= childInstantiateRandomCount )
 			{
 				FlagController.doFlagActionDispatch( _onCompleteActions, FlagControllerActionType.match );
 				if ( parentInstantiateRandom )

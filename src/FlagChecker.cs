@@ -73,8 +73,10 @@ namespace SyvoNo.Triglav {
       }
     }
     protected virtual void sendFlagMatchingMessage() {
+      SendMessage("flagMatching", SendMessageOptions.DontRequireReceiver);
     }
     protected virtual void sendFlagUnmatchingMessage() {
+      SendMessage("flagUnmatching", SendMessageOptions.DontRequireReceiver);
     }
   }
   [System.Serializable]

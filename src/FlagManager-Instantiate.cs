@@ -66,3 +66,53 @@ namespace SyvoNo.Triglav
 		}
 	}
 }
+
+
+namespace SyvoNo.Triglav
+{
+	public static partial class FlagController
+	{
+		/// <summary>
+		/// Spawns the set's prefab under its parent at its position (the caller when none).
+		/// </summary>
+		public static GameObject InstantiationPrefab( FlagController_InstantiationSet set, Transform caller )
+		{
+			return InstantiationPrefab( set.prefab, set.instanceName, set.position, set.parent, caller, set.worldPositionStays );
+		}
+
+		/// <summary>
+		/// Spawns prefab at position (the caller stands in for a missing one) and puts it under parent
+		/// (the scene root when null), keeping its place. As with Unity's Instantiate, worldPositionStays
+		/// keeps the prefab's own world position instead of placing it relative to position.
+		/// A non-empty instName renames the instance.
+		/// </summary>
+		public static GameObject InstantiationPrefab( GameObject prefab, string instName, Transform position, Transform parent, Transform caller, bool worldPositionStays )
+		{
+			Transform anchor = position != null ? position : caller;
+
+			GameObject instance = UnityEngine.Object.Instantiate( prefab, anchor, worldPositionStays );
+			instance.transform.SetParent( parent, true );
+
+			if ( string.IsNullOrEmpty( instName ) == false )
+			{
+				instance.name = instName;
+			}
+			return instance;
+		}
+
+		/// <summary>
+		/// Makes a treasury box holding the set's item, under the set's parent at the set's position
+		/// (the caller's when none).
+		/// </summary>
+		public static GameObject InstantiationTreasuryBox( FlagController_InstantiationTreasuryBoxSet set, Transform caller )
+		{
+			Transform anchor = set.position != null ? set.position : caller;
+
+			GameObject box = new GameObject( "TreasuryBox" );
+			box.AddComponent<TreasuryBoxController>().itemID = set.itemID;
+			box.transform.SetParent( set.parent, false );
+			box.transform.position = anchor.position;
+			return box;
+		}
+	}
+}

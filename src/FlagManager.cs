@@ -372,3 +372,261 @@ namespace SyvoNo.Triglav
 		}
 	}
 }
+
+
+namespace SyvoNo.Triglav
+{
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// How a flag action is fired: by entering (a plain call) or by a flag match.
+	/// </summary>
+	public enum FlagControllerActionType
+	{
+		enter,
+		match,
+	}
+
+	/// <summary>
+	/// The flag words of the character (saved) and of the session (work), the checkers told of each
+	/// change, and the helpers the flag actions share.
+	/// Flag id N is word N / 16, bit N % 16.
+	/// </summary>
+	public static partial class FlagController
+	{
+		const int FLAG_WORD_COUNT = 64;
+
+		/// <summary>
+		/// An action that a flag event or a spawner's completion can fire.
+		/// </summary>
+		public interface IFlagAction
+		{
+			void doAction( FlagControllerActionType actionsType );
+		}
+
+		/// <summary>
+		/// The checkers told after every flag change. The same checker is kept once.
+		/// </summary>
+		public class FlagCheckerList
+		{
+			List<FlagChecker> _checkers = new List<FlagChecker>();
+
+			public void addListener( FlagChecker checker )
+			{
+				if ( _checkers.Contains( checker ) == false )
+				{
+					_checkers.Add( checker );
+				}
+			}
+
+			public void removeListener( FlagChecker checker )
+			{
+				_checkers.Remove( checker );
+			}
+
+			/// <summary>
+			/// Tells a copy of the list, since a checker may unregister itself while told.
+			/// </summary>
+			public void doChangeFlags()
+			{
+				foreach ( FlagChecker checker in _checkers.ToArray() )
+				{
+					checker.onChangeFlags();
+				}
+			}
+		}
+
+		public static ushort[] flags = new ushort[ FLAG_WORD_COUNT ];
+		public static ushort[] flags_work = new ushort[ FLAG_WORD_COUNT ];
+		public static bool initialized = false;
+
+		public static FlagCheckerList flagCheckerList = new FlagCheckerList();
+
+		static HashSet<Component> _flagTriggers = new HashSet<Component>();
+
+		/// <summary>
+		/// Loads the character's saved words (all zero when null), clears the work words and tells
+		/// every checker.
+		/// </summary>
+		public static void init( ushort[] savedFlags )
+		{
+			Array.Clear( flags, 0, flags.Length );
+			if ( savedFlags != null )
+			{
+				Array.Copy( savedFlags, flags, Math.Min( savedFlags.Length, flags.Length ) );
+			}
+			Array.Clear( flags_work, 0, flags_work.Length );
+
+			initialized = true;
+			flagCheckerList.doChangeFlags();
+		}
+
+		public static void addFlagTrigger( Component trigger )
+		{
+			_flagTriggers.Add( trigger );
+		}
+
+		public static void removeFlagTrigger( Component trigger )
+		{
+			_flagTriggers.Remove( trigger );
+		}
+
+		/// <summary>
+		/// Whether saved flag id is on (word id / 16, bit id % 16).
+		/// </summary>
+		public static bool CheckFlag( int id )
+		{
+			return ( flags[ id >> 4 ] & ( 1 << ( id & 15 ) ) ) != 0;
+		}
+
+		/// <summary>
+		/// The OR group (sets on the saved and the work words) needs one matching set, the AND group
+		/// needs all of them; an empty group is no condition.
+		/// </summary>
+		public static bool CheckFlags( ushort[] flags, ushort[] flags_work,
+			FlagController_FlagDataSet[] OR_FlagsPattern, FlagController_FlagDataSet[] OR_WorkFlagsPattern,
+			FlagController_FlagDataSet[] AND_FlagsPattern, FlagController_FlagDataSet[] AND_WorkFlagsPattern )
+		{
+			bool isOR = isEmpty( OR_FlagsPattern ) && isEmpty( OR_WorkFlagsPattern );
+			isOR = isOR || anyMatch( flags, OR_FlagsPattern ) || anyMatch( flags_work, OR_WorkFlagsPattern );
+
+			bool isAND = allMatch( flags, AND_FlagsPattern ) && allMatch( flags_work, AND_WorkFlagsPattern );
+
+			return isOR && isAND;
+		}
+
+		/// <summary>
+		/// Whether any pattern is given at all.
+		/// </summary>
+		public static bool FlagPatternCheck(
+			FlagController_FlagDataSet[] OR_FlagsPattern, FlagController_FlagDataSet[] OR_WorkFlagsPattern,
+			FlagController_FlagDataSet[] AND_FlagsPattern, FlagController_FlagDataSet[] AND_WorkFlagsPattern )
+		{
+			return !( isEmpty( OR_FlagsPattern ) && isEmpty( OR_WorkFlagsPattern ) && isEmpty( AND_FlagsPattern ) && isEmpty( AND_WorkFlagsPattern ) );
+		}
+
+		/// <summary>
+		/// Writes flagN into each used bit of the sets' words, then tells every checker.
+		/// </summary>
+		public static void SetFlags( ushort[] words, FlagController_FlagDataSet[] sets )
+		{
+			if ( isEmpty( sets ) )
+			{
+				return;
+			}
+			foreach ( FlagController_FlagDataSet set in sets )
+			{
+				int use = useMask( set );
+				words[ set.index ] = (ushort)( ( words[ set.index ] & ~use ) | ( flagMask( set ) & use ) );
+			}
+			flagCheckerList.doChangeFlags();
+		}
+
+		/// <summary>
+		/// Toggles each used bit of the sets' words, then tells every checker.
+		/// </summary>
+		public static void InvertFlags( ushort[] words, FlagController_FlagDataSet[] sets )
+		{
+			if ( isEmpty( sets ) )
+			{
+				return;
+			}
+			foreach ( FlagController_FlagDataSet set in sets )
+			{
+				words[ set.index ] = (ushort)( words[ set.index ] ^ useMask( set ) );
+			}
+			flagCheckerList.doChangeFlags();
+		}
+
+		/// <summary>
+		/// Adds every IFlagAction under root (root included, inactive ones too) to actions.
+		/// </summary>
+		public static void getFlagActions( Transform root, List<IFlagAction> actions )
+		{
+			if ( root == null )
+			{
+				return;
+			}
+			actions.AddRange( root.GetComponentsInChildren<IFlagAction>( true ) );
+		}
+
+		public static void doFlagActionDispatch( List<IFlagAction> actions, FlagControllerActionType actionsType )
+		{
+			foreach ( IFlagAction action in actions )
+			{
+				action.doAction( actionsType );
+			}
+		}
+
+		static bool isEmpty( FlagController_FlagDataSet[] sets )
+		{
+			return sets == null || sets.Length == 0;
+		}
+
+		static bool isMatch( ushort[] words, FlagController_FlagDataSet set )
+		{
+			int use = useMask( set );
+			return ( words[ set.index ] & use ) == ( flagMask( set ) & use );
+		}
+
+		static bool anyMatch( ushort[] words, FlagController_FlagDataSet[] sets )
+		{
+			if ( isEmpty( sets ) )
+			{
+				return false;
+			}
+			foreach ( FlagController_FlagDataSet set in sets )
+			{
+				if ( isMatch( words, set ) )
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		static bool allMatch( ushort[] words, FlagController_FlagDataSet[] sets )
+		{
+			if ( isEmpty( sets ) )
+			{
+				return true;
+			}
+			foreach ( FlagController_FlagDataSet set in sets )
+			{
+				if ( isMatch( words, set ) == false )
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		static int useMask( FlagController_FlagDataSet set )
+		{
+			return bitsOf( set.useBit0, set.useBit1, set.useBit2, set.useBit3, set.useBit4, set.useBit5, set.useBit6, set.useBit7,
+				set.useBit8, set.useBit9, set.useBit10, set.useBit11, set.useBit12, set.useBit13, set.useBit14, set.useBit15 );
+		}
+
+		static int flagMask( FlagController_FlagDataSet set )
+		{
+			return bitsOf( set.flag0, set.flag1, set.flag2, set.flag3, set.flag4, set.flag5, set.flag6, set.flag7,
+				set.flag8, set.flag9, set.flag10, set.flag11, set.flag12, set.flag13, set.flag14, set.flag15 );
+		}
+
+		/// <summary>
+		/// Packs bit 0 first.
+		/// </summary>
+		static int bitsOf( params bool[] bits )
+		{
+			int result = 0;
+			for ( int i = 0; i < bits.Length; i++ )
+			{
+				if ( bits[ i ] )
+				{
+					result |= 1 << i;
+				}
+			}
+			return result;
+		}
+	}
+}

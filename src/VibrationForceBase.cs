@@ -9,6 +9,7 @@ namespace SyvoNo.Triglav {
     public int vibrato = 100;
     public float radius = 450f;
     protected void startAddVibrationForceList() {
+      isAddLoop = true;
       StartCoroutine(doAddVibrationForceList());
     }
     protected IEnumerator doAddVibrationForceList() {
@@ -22,6 +23,7 @@ namespace SyvoNo.Triglav {
       }
       CameraVibrationController.instance.addVibratior(this);
       isAdded = true;
+      isAddLoop = false;
     }
     protected void removeVibrationForceList() {
       // While the wait flag is set, removing only ends the wait, since nothing has been registered
