@@ -481,8 +481,10 @@ namespace UnityEngine
 			}
 			if (value is Events.UnityEventBase ev) return ev.cloneFor(map);
 			if (!serializableType(t)) return value;
-			var copy = t.IsValueType ? value : Activator.CreateInstance(t, true);
+			object copy;
 			if (t.IsValueType) copy = System.Runtime.CompilerServices.RuntimeHelpers.GetObjectValue(value);
+			else if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) copy = Activator.CreateInstance(t, true);
+			else copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 			for (var ft = t; ft != null && ft != typeof(object) && ft != typeof(ValueType); ft = ft.BaseType)
 			{
 				foreach (var f in ft.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
