@@ -483,9 +483,9 @@ namespace SyvoNo.Triglav {
 			}
 
 			if(!string.IsNullOrEmpty(description)) {
-				description_paramRoot.SetActive(true);
 				Text paramText = getParamText(description_paramRoot);
 				paramText.text = '"' + description + '"';
+				description_paramRoot.SetActive(true);
 			} else {
 				description_paramRoot.SetActive(false);
 			}

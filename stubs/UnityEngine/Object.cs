@@ -127,24 +127,21 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+		/// <summary>
+		/// The object it is called on is searched even while inactive (the game's scripts fill rows they are
+		/// about to show); below it, objects switched off are passed over unless includeInactive.
+		/// </summary>
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var list = new List<T>();
-			collect(this, includeInactive, list);
+			collect(this, includeInactive, true, list);
 			return list.ToArray();
 		}
-		static void collect<T>(GameObject go, bool includeInactive, List<T> list)
+		static void collect<T>(GameObject go, bool includeInactive, bool isRoot, List<T> list)
 		{
-			if (go.destroyed || (!includeInactive && !go.activeInHierarchy && !go.isPrefabRoot())) return;
+			if (go.destroyed || (!includeInactive && !isRoot && !go._activeSelf)) return;
 			list.AddRange(go.GetComponents<T>());
-			foreach (Transform child in go.transform) collect(child.gameObject, includeInactive, list);
-		}
-		internal bool isPrefabRoot()
-		{
-			// Inside a prefab asset the active state is read as it is in the asset.
-			if (!_activeSelf) return false;
-			var p = transform.parent;
-			return isPrefabAsset && (p == null || p.gameObject.isPrefabRoot());
+			foreach (Transform child in go.transform) collect(child.gameObject, includeInactive, false, list);
 		}
 		public T GetComponentInParent<T>()
 		{
