@@ -27,59 +27,40 @@ namespace DG.Tweening
 	{
 		public float timeScale = 1f;
 		public object target;
-		public object id;
-		internal float duration, delay, elapsed, delayElapsed;
+		internal float duration, elapsed;
 		internal int loops = 1, completedLoops;
 		internal LoopType loopType;
 		internal Ease ease = DOTween.defaultEaseType;
-		internal bool isRelative, ignoreTimeScale, started, killed, playing = true;
-		internal TweenCallback onComplete, onUpdate, onStart, onKill;
+		internal bool isRelative, ignoreTimeScale, started, killed;
+		internal TweenCallback onComplete;
 
 		internal abstract void startup();
 		internal abstract void apply(float position, int loop);
 
-		public bool IsActive() { return !killed; }
-		public bool IsPlaying() { return !killed && playing; }
-		public float Duration() { return duration; }
 
+		/// <summary>Stops the tween; with complete, it first jumps to its end and calls OnComplete.</summary>
 		public void Kill(bool complete = false)
 		{
 			if (killed) return;
-			if (complete) { Complete(); return; }
+			if (complete)
+			{
+				if (!started) { started = true; startup(); }
+				apply(1f, loops < 0 ? completedLoops : loops - 1);
+			}
 			killed = true;
 			DOTween.tweens.Remove(this);
-			onKill?.Invoke();
+			if (complete) onComplete?.Invoke();
 		}
-		public void Complete()
-		{
-			if (killed) return;
-			if (!started) { started = true; startup(); }
-			completedLoops = loops < 0 ? completedLoops : loops - 1;
-			apply(1f, completedLoops);
-			killed = true;
-			DOTween.tweens.Remove(this);
-			onComplete?.Invoke();
-			onKill?.Invoke();
-		}
-		public void Pause() { playing = false; }
-		public void Play() { playing = true; }
 
 		internal void update(float dt, float unscaledDt)
 		{
-			if (killed || !playing) return;
+			if (killed) return;
 			if (target is UnityEngine.Object o && !o) { Kill(); return; }
 			float d = (ignoreTimeScale ? unscaledDt : dt) * timeScale;
-			if (delayElapsed < delay)
-			{
-				delayElapsed += d;
-				if (delayElapsed < delay) return;
-				d = delayElapsed - delay;
-			}
 			if (!started)
 			{
 				started = true;
 				startup();
-				onStart?.Invoke();
 			}
 			elapsed += d;
 			while (!killed)
@@ -87,17 +68,14 @@ namespace DG.Tweening
 				if (duration > 0f && elapsed < duration)
 				{
 					apply(Easing.evaluate(ease, elapsed / duration), completedLoops);
-					onUpdate?.Invoke();
 					return;
 				}
 				apply(1f, completedLoops);
-				onUpdate?.Invoke();
 				if (loops >= 0 && completedLoops + 1 >= loops)
 				{
 					killed = true;
 					DOTween.tweens.Remove(this);
 					onComplete?.Invoke();
-					onKill?.Invoke();
 					return;
 				}
 				completedLoops++;
@@ -196,20 +174,12 @@ namespace DG.Tweening
 				(a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a)));
 		}
 
-		public static int Kill(object targetOrId, bool complete = false)
+		public static int Kill(object target, bool complete = false)
 		{
-			var found = tweens.Where(t => Equals(t.target, targetOrId) || Equals(t.id, targetOrId)).ToArray();
+			var found = tweens.Where(t => Equals(t.target, target)).ToArray();
 			foreach (var t in found) t.Kill(complete);
 			return found.Length;
 		}
-		public static int KillAll(bool complete = false)
-		{
-			var all = tweens.ToArray();
-			foreach (var t in all) t.Kill(complete);
-			return all.Length;
-		}
-		public static int TotalPlayingTweens() { return tweens.Count(t => t.playing); }
-		public static List<Tween> TweensByTarget(object target) { var l = tweens.Where(t => Equals(t.target, target)).ToList(); return l.Count == 0 ? null : l; }
 	}
 
 	public static class DOVirtual
@@ -228,14 +198,7 @@ namespace DG.Tweening
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
 		public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
-		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.ignoreTimeScale = isIndependentUpdate; return t; }
-		public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-		public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
-		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
-		public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
 	}
 
 	public static class ShortcutExtensions
@@ -243,7 +206,6 @@ namespace DG.Tweening
 		static T on<T>(T tween, object target) where T : Tween { tween.target = target; return tween; }
 
 		public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-		public static int DOKill(this Material target, bool complete = false) { return DOTween.Kill(target, complete); }
 
 		public static TweenerCore<float> DOFade(this CanvasGroup target, float endValue, float duration)
 		{
@@ -252,14 +214,6 @@ namespace DG.Tweening
 		public static TweenerCore<Color> DOFade(this Graphic target, float endValue, float duration)
 		{
 			return on(DOTween.To(() => target.color, x => target.color = x, new Color(target.color.r, target.color.g, target.color.b, endValue), duration), target);
-		}
-		public static TweenerCore<Color> DOColor(this Graphic target, Color endValue, float duration)
-		{
-			return on(DOTween.To(() => target.color, x => target.color = x, endValue, duration), target);
-		}
-		public static TweenerCore<Color> DOColor(this Material target, Color endValue, float duration)
-		{
-			return on(DOTween.To(() => target.color, x => target.color = x, endValue, duration), target);
 		}
 		public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
 		{
@@ -273,25 +227,9 @@ namespace DG.Tweening
 		{
 			return on(DOTween.To(() => target.anchorMax, x => target.anchorMax = x, endValue, duration), target);
 		}
-		public static TweenerCore<Vector2> DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-		{
-			return on(DOTween.To(() => target.sizeDelta, x => target.sizeDelta = x, endValue, duration), target);
-		}
-		public static TweenerCore<Vector3> DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-		{
-			return on(DOTween.To(() => target.position, x => target.position = x, endValue, duration), target);
-		}
-		public static TweenerCore<float> DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-		{
-			return on(DOTween.To(() => target.position.x, x => target.position = new Vector3(x, target.position.y, target.position.z), endValue, duration), target);
-		}
 		public static TweenerCore<float> DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
 		{
 			return on(DOTween.To(() => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z), endValue, duration), target);
-		}
-		public static TweenerCore<Vector3> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-		{
-			return on(DOTween.To(() => target.localPosition, x => target.localPosition = x, endValue, duration), target);
 		}
 		public static TweenerCore<Vector3> DOScale(this Transform target, Vector3 endValue, float duration)
 		{
@@ -334,14 +272,12 @@ namespace DG.Tweening
 		public Ease easeType = Ease.OutQuad;
 		public int loops = 1;
 		public LoopType loopType = LoopType.Restart;
-		public bool autoPlay = true;
 		public List<Vector3> wps = new List<Vector3>();
 		public Tween tween;
 
 		void Awake()
 		{
 			tween = transform.DOPath(wps.ToArray(), duration).SetEase(easeType).SetLoops(loops, loopType);
-			if (!autoPlay) tween.Pause();
 		}
 		void OnDestroy()
 		{

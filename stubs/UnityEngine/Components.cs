@@ -57,7 +57,6 @@ namespace UnityEngine
 		public Sprite sprite;
 		public Color color = Color.white;
 		public Vector2 size = Vector2.one;
-		public bool flipX, flipY;
 	}
 
 	public class AudioClip : Object
@@ -81,8 +80,6 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool loop;
 		public bool playOnAwake = true;
-		public bool mute;
-		public Audio.AudioMixerGroup outputAudioMixerGroup;
 		[NonSerialized] float delay = -1f;
 		[NonSerialized] float remaining;
 		[NonSerialized] bool playing;
@@ -115,7 +112,6 @@ namespace UnityEngine
 			if (!active.Contains(this)) active.Add(this);
 		}
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 
 		internal static void advance(float dt)
 		{
@@ -131,11 +127,6 @@ namespace UnityEngine
 				}
 			}
 		}
-	}
-
-	public class AudioListener : Behaviour
-	{
-		public static float volume = 1f;
 	}
 
 	/// <summary>Emits nothing: a system is alive while it plays and for its duration after, or while a child is.</summary>
@@ -189,24 +180,17 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
 	/// <summary>Holds its values; no physics step runs here.</summary>
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
-		public float gravityScale = 1f;
-		public bool simulated = true;
-		public RigidbodyType2D bodyType;
 		public Vector2 position { get { return transform.position; } set { transform.position = value; } }
-		public void MovePosition(Vector2 position) { transform.position = position; }
 	}
 
 	public class Collider2D : Behaviour
 	{
 		public Vector2 offset;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider2D : Collider2D
@@ -219,11 +203,6 @@ namespace UnityEngine
 		public float radius = 0.5f;
 	}
 
-	public class CapsuleCollider2D : Collider2D
-	{
-		public Vector2 size = Vector2.one;
-	}
-
 	public class CanvasGroup : Component
 	{
 		public float alpha = 1f;
@@ -234,7 +213,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float orthographicSize = 5f;
 		public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
 	}
 }

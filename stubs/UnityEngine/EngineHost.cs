@@ -50,8 +50,6 @@ namespace UnityEngine
 
 		/// <summary>Reads a serialized field as the inspector sees it (public or [SerializeField]).</summary>
 		public static T GetField<T>(object target, string field) { return (T)fieldOf(target.GetType(), field).GetValue(target); }
-		/// <summary>Sets a serialized field as the inspector would.</summary>
-		public static void SetField(object target, string field, object value) { fieldOf(target.GetType(), field).SetValue(target, value); }
 		static FieldInfo fieldOf(Type t, string name)
 		{
 			for (; t != null; t = t.BaseType)
@@ -179,10 +177,8 @@ namespace UnityEngine
 			switch (co.waiting)
 			{
 				case WaitForSeconds _: return Time.time + 1e-5f >= co.waitUntil;
-				case WaitForSecondsRealtime _: return Time.unscaledTime + 1e-5f >= co.waitUntil;
 				case Coroutine inner: return inner.done;
 				case AsyncOperation op: return op.isDone;
-				case CustomYieldInstruction cy: return !cy.keepWaiting;
 				default: return Time.frameCount > co.yieldFrame;
 			}
 		}
@@ -221,7 +217,6 @@ namespace UnityEngine
 				co.waiting = y;
 				co.yieldFrame = Time.frameCount;
 				if (y is WaitForSeconds w) co.waitUntil = Time.time + w.seconds;
-				else if (y is WaitForSecondsRealtime wr) co.waitUntil = Time.unscaledTime + wr.seconds;
 				return;
 			}
 			co.done = true;

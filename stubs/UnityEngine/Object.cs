@@ -17,7 +17,6 @@ namespace UnityEngine
 		[NonSerialized] string _name = string.Empty;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool isNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -34,8 +33,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!isNull(obj)) EngineHost.scheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!isNull(obj)) EngineHost.destroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target) { }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.instantiate(original, null, false, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)EngineHost.instantiate(original, parent, false, null); }
@@ -212,7 +209,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return _enabled && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	public class Coroutine : YieldInstruction
@@ -243,6 +239,5 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
 		public bool IsInvoking() { return invokes.Count > 0; }
 		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -19,8 +19,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
 		public static int frameCount;
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 
 		internal static void reset()
 		{
@@ -31,15 +29,12 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WindowsEditor }
 
 	public static class Application
 	{
 		public static string version = "1.0.0";
 		public static bool isEditor = false;
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static int targetFrameRate = -1;
 		static string dataPath;
 
 		/// <summary>A folder beside the program, so each program keeps its own saves.</summary>
@@ -55,10 +50,6 @@ namespace UnityEngine
 				return dataPath;
 			}
 		}
-		public static void OpenURL(string url) { openedURLs.Add(url); }
-		/// <summary>What OpenURL was asked to open (no browser here).</summary>
-		public static readonly List<string> openedURLs = new List<string>();
-		public static void Quit() { }
 	}
 
 	/// <summary>Key-value settings, written to a file under Application.persistentDataPath on every change.</summary>
@@ -108,7 +99,6 @@ namespace UnityEngine
 		}
 		static void set(string key, string value) { store[key] = value; Save(); }
 
-		public static bool HasKey(string key) { return store.ContainsKey(key); }
 		public static void DeleteKey(string key) { store.Remove(key); Save(); }
 		public static void DeleteAll() { store.Clear(); Save(); }
 		public static void SetInt(string key, int value) { set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
@@ -145,8 +135,6 @@ namespace UnityEngine
 		/// <summary>In pixels from the rect's bottom-left corner.</summary>
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
-		public Rect textureRect { get { return rect; } }
-		public Bounds bounds { get { return new Bounds(new Vector3((rect.width / 2f - pivot.x) / pixelsPerUnit, (rect.height / 2f - pivot.y) / pixelsPerUnit), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit)); } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
 		{
@@ -154,35 +142,11 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 size;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-		public Vector3 extents { get { return size * 0.5f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-	}
-
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public class WaitForSecondsRealtime : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSecondsRealtime(float time) { seconds = time; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public abstract class CustomYieldInstruction : System.Collections.IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 	public class AsyncOperation : YieldInstruction
 	{
@@ -216,12 +180,6 @@ namespace UnityEngine
 			}
 			return type.IsInstanceOfType(obj) ? obj : null;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object
-		{
-			var dir = Path.Combine(root, path);
-			if (!Directory.Exists(dir)) return new T[0];
-			return Directory.GetFiles(dir).Select(f => Load<T>(Path.Combine(path, Path.GetFileNameWithoutExtension(f)).Replace('\\', '/'))).Where(o => o != null).ToArray();
-		}
 		/// <summary>Completes on the next frame, as a load in the background would.</summary>
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object
 		{
@@ -229,7 +187,6 @@ namespace UnityEngine
 			DG.Tweening.DOVirtual.DelayedCall(0f, () => request.isDone = true);
 			return request;
 		}
-		public static void UnloadUnusedAssets() { }
 
 		static string find(string path, Type type)
 		{
@@ -265,7 +222,6 @@ namespace UnityEngine
 		/// <summary>Everything logged, newest last (the console of the host).</summary>
 		public static readonly List<string> logs = new List<string>();
 		public static void Log(object message) { logs.Add(Convert.ToString(message)); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { logs.Add("Warning: " + message); }
 		public static void LogError(object message) { logs.Add("Error: " + message); Console.Error.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) { logs.Add("Exception: " + e); Console.Error.WriteLine("Exception: " + e); }
@@ -276,7 +232,6 @@ namespace UnityEngine
 	{
 		public static int width = 1080;
 		public static int height = 1920;
-		public static float dpi = 326f;
 	}
 
 	public enum SystemLanguage
@@ -291,12 +246,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public class HideInInspector : Attribute { }
 	public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	public class MultilineAttribute : Attribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 	public class DisallowMultipleComponent : Attribute { }
 	public class ExecuteInEditMode : Attribute { }
-	public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
-	public class ContextMenu : Attribute { public ContextMenu(string name) { } }
 }

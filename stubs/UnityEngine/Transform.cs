@@ -47,17 +47,12 @@ namespace UnityEngine
 			if (!wasActive && isActive) EngineHost.activateTree(gameObject);
 			else if (wasActive && !isActive) EngineHost.deactivateTree(gameObject);
 		}
-		public int GetSiblingIndex() { return _parent == null ? 0 : _parent.children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null) return;
 			_parent.children.Remove(this);
 			_parent.children.Insert(Math.Max(0, Math.Min(index, _parent.children.Count)), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
 		/// <summary>Finds a descendant by a path of child names separated by '/'.</summary>
 		public Transform Find(string path)
@@ -76,7 +71,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; hasChanged = true; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; hasChanged = true; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; hasChanged = true; } }
-		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Quaternion rotation
 		{
 			get { return _parent == null ? _localRotation : _parent.rotation * _localRotation; }
@@ -97,8 +91,6 @@ namespace UnityEngine
 			var d = p - position;
 			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 		}
-		public void Translate(Vector3 v) { position += v; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
@@ -148,12 +140,6 @@ namespace UnityEngine
 			sizeDelta = max - min;
 			anchoredPosition = min + Vector2.Scale(sizeDelta, pivot);
 		}
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			var ps = parentSize();
-			if (axis == Axis.Horizontal) sizeDelta = new Vector2(size - ps.x * (anchorMax.x - anchorMin.x), sizeDelta.y);
-			else sizeDelta = new Vector2(sizeDelta.x, size - ps.y * (anchorMax.y - anchorMin.y));
-		}
 		public void GetWorldCorners(Vector3[] corners)
 		{
 			var r = rect;
@@ -162,7 +148,6 @@ namespace UnityEngine
 			corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax));
 			corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
 		}
-		public enum Axis { Horizontal, Vertical }
 	}
 
 	public static class RectTransformUtility
@@ -175,11 +160,5 @@ namespace UnityEngine
 			return screenPoint.x >= corners[0].x && screenPoint.x <= corners[2].x && screenPoint.y >= corners[0].y && screenPoint.y <= corners[2].y;
 		}
 		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam) { return RectangleContainsScreenPoint(rect, screenPoint); }
-		public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-		{
-			var p = rect.InverseTransformPoint(screenPoint);
-			localPoint = new Vector2(p.x, p.y);
-			return true;
-		}
 	}
 }

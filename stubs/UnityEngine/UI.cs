@@ -22,8 +22,6 @@ namespace UnityEngine.Events
 		[NonSerialized] internal List<Delegate> runtime = new List<Delegate>();
 
 		internal void addPersistent(Delegate call) { persistent.Add(new KeyValuePair<Object, MethodInfo>((Object)call.Target, call.Method)); }
-		public int GetPersistentEventCount() { return persistent.Count; }
-		public void RemoveAllListeners() { runtime.Clear(); }
 
 		internal UnityEventBase cloneFor(Dictionary<Object, Object> map)
 		{
@@ -95,26 +93,11 @@ namespace UnityEngine.EventSystems
 	public class PointerEventData : BaseEventData
 	{
 		public Vector2 position;
-		public Vector2 pressPosition;
 		public Vector2 delta;
-		public int pointerId;
 	}
 
 	public class UIBehaviour : MonoBehaviour { }
 
-	public class EventSystem : UIBehaviour
-	{
-		public static EventSystem current;
-		public GameObject currentSelectedGameObject;
-	}
-
-	public interface IEventSystemHandler { }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 }
 
 namespace UnityEngine.UI
@@ -125,42 +108,25 @@ namespace UnityEngine.UI
 	public class Graphic : UIBehaviour
 	{
 		public Color color = Color.white;
-		public bool raycastTarget = true;
 		public Material material;
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class MaskableGraphic : Graphic { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
 	public class Text : MaskableGraphic
 	{
 		public string text = string.Empty;
 		public int fontSize = 14;
-		public TextAnchor alignment;
-		public float preferredWidth { get { return text.Length * fontSize * 0.6f; } }
-		public float preferredHeight { get { return fontSize * 1.2f * (1 + text.Count(c => c == '\n')); } }
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple, Sliced, Tiled, Filled }
-		public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 		public Sprite sprite;
 		public Type type;
-		public FillMethod fillMethod;
 		public float fillAmount = 1f;
-		public bool preserveAspect;
-		public void SetNativeSize()
-		{
-			if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size;
-		}
-	}
-
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
 	}
 
 	public class Selectable : UIBehaviour
@@ -168,7 +134,6 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 		public Graphic targetGraphic;
 		public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
-		public bool IsInteractable() { return interactable; }
 	}
 
 	public class Button : Selectable
@@ -188,7 +153,6 @@ namespace UnityEngine.UI
 			get { return m_IsOn; }
 			set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
 		}
-		public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
 	}
 
 	public class Slider : Selectable
@@ -240,37 +204,21 @@ namespace UnityEngine.UI
 			}
 		}
 		public void SetValueWithoutNotify(int input) { m_Value = input; }
-		public void AddOptions(List<string> texts) { options.AddRange(texts.Select(t => new OptionData(t))); }
-		public void ClearOptions() { options.Clear(); m_Value = 0; }
-		public void RefreshShownValue() { }
 	}
 
 	public class CanvasScaler : UIBehaviour
 	{
 		public Vector2 referenceResolution = new Vector2(800, 600);
-		public float matchWidthOrHeight;
 	}
 
-	public class LayoutElement : UIBehaviour
-	{
-		public float preferredWidth = -1, preferredHeight = -1, minWidth = -1, minHeight = -1;
-	}
-
-	public static class LayoutRebuilder
-	{
-		public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
-	}
 }
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
 	public class Canvas : Behaviour
 	{
-		public RenderMode renderMode;
 		public int sortingOrder;
-		public float scaleFactor = 1f;
 	}
 }
 
@@ -287,7 +235,6 @@ namespace UnityEngine.Audio
 		readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 		public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
 		public bool GetFloat(string name, out float value) { return parameters.TryGetValue(name, out value); }
-		public bool ClearFloat(string name) { return parameters.Remove(name); }
 	}
 }
 
@@ -296,28 +243,17 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
-		public bool isLoaded { get { return name != null; } }
 	}
 
-	public enum LoadSceneMode { Single, Additive }
 
 	/// <summary>Records the scene asked for; the host builds scenes itself (EngineHost), so no scene file is read.</summary>
 	public static class SceneManager
 	{
 		static Scene active = new Scene { name = string.Empty };
-		public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 		public static Scene GetActiveScene() { return active; }
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode)
+		public static void LoadScene(string sceneName)
 		{
 			active = new Scene { name = sceneName };
-			sceneLoaded?.Invoke(active, mode);
-		}
-		public static AsyncOperation LoadSceneAsync(string sceneName)
-		{
-			LoadScene(sceneName);
-			return new AsyncOperation { isDone = true };
 		}
 		/// <summary>Host side: names the scene being run (as the engine does when a scene is opened).</summary>
 		public static void SetActiveSceneName(string sceneName) { active = new Scene { name = sceneName }; }
