@@ -441,7 +441,9 @@ namespace SyvoNo.Triglav {
 					}
 					break;
 				}
-				case SystemLanguage.Chinese: {
+				case SystemLanguage.Chinese:
+				case SystemLanguage.ChineseSimplified:
+				case SystemLanguage.ChineseTraditional: {
 					if(!string.IsNullOrEmpty(itemData.description_cn)) {
 						description = itemData.description_cn;
 						break;

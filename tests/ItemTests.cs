@@ -187,6 +187,14 @@ namespace Tests
 				UIInventoryController.instance.onSlotClick(1);
 				Assert.StartsWith("\"" + kv.Value, text(p.description_paramRoot));
 			}
+			foreach (var chinese in new[] { 2, 3 })
+			{
+				ui.option.languageDropDown.value = chinese;
+				UIInventoryController.instance.onSlotClick(1);
+				Assert.StartsWith("\"每次", text(p.description_paramRoot));
+				p.open("x01_122", ItemInfoRequestOwer.Storage, true);
+				Assert.StartsWith("\"Ripe today", text(p.description_paramRoot));
+			}
 			Universe.Language = SystemLanguage.Japanese;
 			p.open("x01_122", ItemInfoRequestOwer.Storage, true);
 			Assert.Equal("バナナ", p.nameText.text);
