@@ -56,13 +56,14 @@ namespace SyvoNo.Triglav
 		}
 
 		/// <summary>
-		/// The player lives again at full vitality, and is saved so.
+		/// The player lives again at full vitality, without the items the revive used up, and is saved so.
 		/// </summary>
 		public void doRevive()
 		{
 			PlayerController player = PlayerController.instance;
 			player.stats.isDead = false;
 			player.stats.vitality.charge.write(1.0f);
+			UIInventoryController.removeAllUsingItems();
 			Gatekeeper.saveCharacterData(player.getUpdatedSaveData());
 		}
 

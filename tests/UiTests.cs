@@ -54,6 +54,7 @@ namespace Tests
 			ui.quickGuide.doClose();
 			Assert.Equal(State.OptionPanel, UIRoot.getUIState());
 
+			foreach (var id in new[] { "w01_101", "p01_801", "a01_201" }) UIInventoryController.addItem(id);
 			P.stats.isDead = true;
 			P.stats.vitality.charge.write(0f);
 			UIRoot.openDeadCover(true, 350, 1200);
@@ -72,6 +73,12 @@ namespace Tests
 			Assert.Equal(1f, P.stats.vitality.getCharge());
 			Assert.True(ui.rootGroup.interactable);
 			Assert.Equal(0f, r.deadCoverTemp.alpha);
+			var kept = new[] { "w01_101", "a01_201" };
+			Assert.Equal(kept, Gatekeeper.loadCharacterData("hero").items);
+			EngineHost.Reset();
+			ui = Build();
+			r = ui.uiRoot;
+			Assert.Equal(kept, UIInventoryController.instance.slotItems.Where(i => i != null).Select(i => i.itemID));
 
 			Universe.Language = SystemLanguage.Japanese;
 			UIRoot.openDeadCover(true, 5, 6);
