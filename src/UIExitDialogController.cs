@@ -22,5 +22,22 @@ namespace SyvoNo.Triglav
 			isOpen = true;
 			CommonHelper.setEnableCanvasGroup(GetComponent<CanvasGroup>(), true);
 		}
+
+		/// <summary>
+		/// The leave answer: the game ends.
+		/// </summary>
+		public void doExit()
+		{
+			Application.Quit();
+		}
+
+		/// <summary>
+		/// The stay answer: the dialog closes and the game goes on.
+		/// </summary>
+		public void doCloseDialog()
+		{
+			isOpen = false;
+			CommonHelper.setEnableCanvasGroup(GetComponent<CanvasGroup>(), false);
+		}
 	}
 }

@@ -230,6 +230,8 @@ namespace Tests
 			Assert.True(ui.option.isOpen);
 			p.doOpenRecordPanel();
 			Assert.True(ui.record.isOpen);
+			ui.option.close();
+			ui.record.doClose();
 			p.close();
 			Assert.False(p.isOpen);
 			Assert.Equal(1f, Time.timeScale);
@@ -244,6 +246,18 @@ namespace Tests
 			Assert.True(ui.exitDialog.isOpen);
 			Assert.Equal(1f, Alpha(ui.exitDialog));
 			Assert.Equal(State.ExitDialog, UIRoot.getUIState());
+			ui.button(ui.exitDialog, "stay").onClick.Invoke();
+			Assert.False(ui.exitDialog.isOpen);
+			Assert.Equal(0f, Alpha(ui.exitDialog));
+			Assert.Equal(State.Normal, UIRoot.getUIState());
+			Scene.Frames(10);
+			Assert.True(P.stats.playTime > played);
+			Assert.False(Application.isQuitRequested);
+
+			p.open();
+			p.doQuit();
+			ui.button(ui.exitDialog, "leave").onClick.Invoke();
+			Assert.True(Application.isQuitRequested);
 		}
 
 		[Fact]

@@ -69,6 +69,7 @@ namespace UnityEngine
 			exceptions.Clear();
 			fixedAccumulator = 0f;
 			Time.reset();
+			Application.isQuitRequested = false;
 			onReset?.Invoke();
 		}
 

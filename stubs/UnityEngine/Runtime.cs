@@ -35,7 +35,14 @@ namespace UnityEngine
 		public static string version = "1.0.0";
 		public static bool isEditor = false;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
+		/// <summary>Whether the game asked to quit; the host reads it, as the program is not ended here.</summary>
+		public static bool isQuitRequested;
 		static string dataPath;
+
+		public static void Quit()
+		{
+			isQuitRequested = true;
+		}
 
 		/// <summary>A folder beside the program, so each program keeps its own saves.</summary>
 		public static string persistentDataPath

@@ -159,6 +159,8 @@ namespace Tests
 			Wire(ui.quickGuide.closeButton, ui.quickGuide, "doClose");
 
 			ui.exitDialog = Panel<UIExitDialogController>("ExitDialog", t);
+			Wire(Btn("leave", ui.exitDialog.transform), ui.exitDialog, "doExit");
+			Wire(Btn("stay", ui.exitDialog.transform), ui.exitDialog, "doCloseDialog");
 			ui.manualStats = Panel<UIManualStats>("ManualStats", t);
 			ui.review = Panel<UIReviewController>("ReviewPanel", t);
 			ui.waitCover = Panel<UIWaitCoverController>("WaitCover", t);
