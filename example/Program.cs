@@ -69,7 +69,7 @@ namespace Example
 			checker.AND_FlagsPattern = new[] { flagBit(word, bit) };
 			var reporter = door.AddComponent<MatchReporter>();
 
-			// A boss that drops its fixed item unless the flag is set.
+			// A boss that drops its fixed item once the flag is set, and its roll before.
 			var boss = new GameObject("Boss");
 			boss.transform.SetParent(scene.transform);
 			boss.transform.localPosition = new Vector3(200, 120, 0);
@@ -105,7 +105,7 @@ namespace Example
 			{
 				if (box.transform.position == boss.transform.position)
 				{
-					Console.WriteLine("Boss drop: " + box.itemID + " (the flag is set, so the roll decides)");
+					Console.WriteLine("Boss drop: " + box.itemID + " (the flag is set, so the fixed item)");
 				}
 			}
 			Console.WriteLine("Scripts' exceptions: " + EngineHost.exceptions.Count);

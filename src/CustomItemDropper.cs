@@ -24,7 +24,7 @@ namespace SyvoNo.Triglav
             // result.
             bool isDropFixItem = FlagController.CheckFlags(FlagController.flags, FlagController.flags_work, OR_FlagsPattern, OR_WorkFlagsPattern, AND_FlagsPattern, AND_WorkFlagsPattern);
             //※論理条件の結果を反転する。
-            if (isDropFixItem == isLogicInvert)
+            if (isDropFixItem != isLogicInvert)
             {
                 itemID = fixedItemID;
             }

@@ -13,6 +13,7 @@ namespace SyvoNo.Triglav
 	/// </summary>
 	public class FlagAction_ChangeMaterial : MonoBehaviour, FlagController.IFlagAction
 	{
+		[System.Serializable]
 		public struct FlagAction_ChangeMaterial_DataSet
 		{
 			public Renderer	target;
@@ -54,18 +55,19 @@ namespace SyvoNo.Triglav
 		/// <summary>
 		/// Only slots that have a non-null replacement are changed. Extra replacements beyond the
 		/// renderer's slot count are ignored. Each replacement is copied into a new Material
-		/// instance.
+		/// instance, and the renderer's own copy it replaces is destroyed.
 		/// </summary>
 		protected static void setMaterials( Renderer target, FlagAction_ChangeMaterial_DataSet targetSet )
 		{
-			int materialsLength = target.materials.Length;
-
 			Material[] tmp_materials = target.materials;
+
+			int materialsLength = tmp_materials.Length;
 
 			for ( int i = 0; i < materialsLength; i++ )
 			{
 				if ( i < targetSet.materials.Length && targetSet.materials[i] != null )
 				{
+					Destroy( tmp_materials[ i ] );
 					tmp_materials[ i ] = new Material( targetSet.materials[i] );
 				}
 			}

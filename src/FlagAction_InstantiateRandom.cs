@@ -106,7 +106,7 @@ namespace SyvoNo.Triglav
 
 		/// <summary>
 		/// Weighted pick that walks from the heaviest entry down. Returns null for an empty list,
-		/// and the caller then dereferences the result.
+		/// and the caller then leaves that position empty.
 		/// </summary>
 		private static FlagController_RandomPrefabSet randomPrefabSetSelect( List<FlagController_RandomPrefabSet> prefabs, int fullWeight )
 		{
@@ -159,7 +159,12 @@ namespace SyvoNo.Triglav
 				}
 				else
 				{
-					target = FlagController.InstantiationPrefab( randomPrefabSetSelect( defaultPrefabs, defaultsFullWeight ).prefab, positions[ index ].instName, positions[ index ].transform, null, transform, positions[ index ].worldPositionStays );
+					FlagController_RandomPrefabSet defaultPrefab = randomPrefabSetSelect( defaultPrefabs, defaultsFullWeight );
+					if ( defaultPrefab == null )
+					{
+						continue;
+					}
+					target = FlagController.InstantiationPrefab( defaultPrefab.prefab, positions[ index ].instName, positions[ index ].transform, null, transform, positions[ index ].worldPositionStays );
 				}
 				FlagAction_InstantiateRandom[] instantiateRandomSets = target.GetComponentsInChildren<FlagAction_InstantiateRandom>();
 

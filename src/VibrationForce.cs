@@ -38,6 +38,7 @@ namespace SyvoNo.Triglav {
           startAddVibrationForceList();
         }
       }
+      oldPosition = transform.position;
     }
   }
 }

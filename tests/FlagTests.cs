@@ -286,6 +286,21 @@ namespace Tests
 			quake.enabled = false;
 			Scene.Frames(1);
 			Assert.True(cam.localPosition == Vector3.zero);
+			// A move-checked source shakes the camera while it moves, and stops once it stands still.
+			var cart = Scene.Build<VibrationForce>("Cart", v => v.isCheckMove = true);
+			Scene.Frames(2);
+			cart.transform.position = new Vector3(50, 0, 0);
+			Scene.Frames(2);
+			Assert.False(cam.localPosition == Vector3.zero);
+			Scene.Frames(2);
+			Assert.True(cam.localPosition == Vector3.zero);
+
+			// The action as a loaded prefab holds it: its targets come through the copy.
+			var switchPrefab = EngineHost.CreatePrefab("Switch", typeof(FlagAction_ChangeMaterial));
+			var plinth = Scene.Object("Plinth").AddComponent<Renderer>();
+			switchPrefab.GetComponent<FlagAction_ChangeMaterial>().targets = new[] { new FlagAction_ChangeMaterial.FlagAction_ChangeMaterial_DataSet { target = plinth, materials = new[] { gold } } };
+			Object.Instantiate(switchPrefab).GetComponent<FlagAction_ChangeMaterial>().doAction(FlagControllerActionType.match);
+			Assert.Equal("Gold", plinth.sharedMaterial.name);
 			Assert.Empty(EngineHost.exceptions);
 		}
 
@@ -342,7 +357,7 @@ namespace Tests
 			boss.doCustonDrop();
 			mob.doCustonDrop();
 			Scene.Frames(1);
-			Assert.Equal(new[] { "z01_401", "x01_122", "s01_901" }, Boxes().Select(b => b.itemID));
+			Assert.Equal(new[] { "x01_122", "z01_401", "s01_901" }, Boxes().Select(b => b.itemID));
 			Assert.True(Boxes()[0].transform.position == new Vector3(7, 8, 0));
 		}
 
@@ -448,6 +463,21 @@ namespace Tests
 			Assert.Equal(1, done.count);
 			Assert.True(spawner.isComplete);
 			Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Leaf(Clone)"));
+		}
+
+		[Fact]
+		public void InstantiateRandom_PositionsPastThePrefabsWithNoDefaultStayEmpty()
+		{
+			var spawner = Scene.Build<FlagAction_InstantiateRandom>("Spawner", r =>
+			{
+				r.positions = Enumerable.Range(0, 2).Select(_ => new FlagController_InstantiationPositionSet { transform = r.transform }).ToList();
+				r.prefabs = new List<FlagController_ShufflePrefabSet> { new FlagController_ShufflePrefabSet { prefab = EngineHost.CreatePrefab("Urn") } };
+				r.defaultPrefabs = new List<FlagController_RandomPrefabSet>();
+			});
+			Scene.Frames(1);
+			spawner.doInstantiateRandomAction(FlagControllerActionType.match);
+			Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Urn(Clone)");
+			Assert.True(spawner.isComplete);
 		}
 
 		[Fact]

@@ -454,7 +454,7 @@ namespace UnityEngine
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
 			if (typeof(Object).IsAssignableFrom(t)) return true;
 			if (typeof(Delegate).IsAssignableFrom(t)) return false;
-			return t.IsDefined(typeof(SerializableAttribute), false) || engineType(t) || t.IsValueType;
+			return t.IsDefined(typeof(SerializableAttribute), false) || engineType(t);
 		}
 
 		static object copyValue(object value, Dictionary<Object, Object> map)
