@@ -41,6 +41,7 @@ namespace SyvoNo.Triglav
             // 3 is treated as idle and matches no direction case, so selection falls back to the
             // down, up, right, left priority.
             currentPrefab = this.selectPrefab(3);//<=== Idle
+            Destroy(this._inst);
             _inst = this.doInstantiate(currentPrefab);
         }
         private GameObject selectPrefab(int dir)

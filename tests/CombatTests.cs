@@ -197,6 +197,10 @@ namespace Tests
 				Scene.Frames(1);
 				Assert.Equal(name + "(Clone)", Shown(bat).name);
 			}
+			bat.enabled = false;
+			bat.enabled = true;
+			Scene.Frames(1);
+			Assert.Equal("down(Clone)", Shown(bat).name);
 			Assert.Empty(EngineHost.exceptions);
 		}
 
