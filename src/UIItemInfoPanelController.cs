@@ -320,9 +320,9 @@ namespace SyvoNo.Triglav {
 					setupBasedOnParam(playerExpResult, itemData.speed_expOn, (float)itemData.speed_expOn_expMax, speed_ExpOn_paramRoot, paramColors, false);
 
 					// special is scaled by 0.0416 and rounded before display and comparison, so
-					// 240 shows as 10; values at or below -3600 show "No Delay" text instead of a
-					// number.
-					setupParam(Mathf.Round(itemData.special * 0.0416f), (baseItemData != null ? Mathf.Round(baseItemData.special * 0.0416f) : float.NegativeInfinity), 1.0f, "F0", special_paramRoot, paramColors, true, specialNoDelayText);
+					// 240 shows as 10; raw values at or below -3600 show "No Delay" text instead of
+					// a number.
+					setupParam(Mathf.Round(itemData.special * 0.0416f), (baseItemData != null ? Mathf.Round(baseItemData.special * 0.0416f) : float.NegativeInfinity), 1.0f, "F0", special_paramRoot, paramColors, true, (itemData.special <= specialNoDelayLimit ? specialNoDelayText : string.Empty));
 					// The kill cap is divided by 0.0416 while the value is multiplied by it, so
 					// the gauge maximum (value times cap) stays close to the unscaled product,
 					// e.g. 240*0.0416=10 and 5/0.0416≈120 gives 1200 against 240*5.
@@ -647,10 +647,10 @@ namespace SyvoNo.Triglav {
 				float disp = value * dispAmp;
 				paramString = disp.ToString(format);
 
-				// The no-delay substitution only applies when a zero text is passed, which only
-				// the special row does; the unit label is hidden and nulled so the later unit
+				// A zero text, which only the special row passes and only at or below its no-delay
+				// limit, replaces the number; the unit label is hidden and nulled so the later unit
 				// colouring is skipped.
-				if(value <= specialNoDelayLimit && !string.IsNullOrEmpty(paramZeroText)) {
+				if(!string.IsNullOrEmpty(paramZeroText)) {
 					paramString = paramZeroText;
 					if(unitText != null) {
 						unitText.gameObject.SetActive(false);

@@ -168,8 +168,7 @@ namespace SyvoNo.Triglav
             // The five boost items' counts summed.
             var boostUpTotal = record.useNostrum + record.useElixir + record.useGiogan + record.useNectar + record.useHydrabrew;
 
-            // No "#,0" format here, so this total shows without group separators.
-            boostUpCpuntParam.text = boostUpTotal.ToString();
+            boostUpCpuntParam.text = boostUpTotal.ToString("#,0");
             nostrumParam.text = record.useNostrum.ToString("#,0");
             elixirParam.text = record.useElixir.ToString("#,0");
             gioganParam.text = record.useGiogan.ToString("#,0");

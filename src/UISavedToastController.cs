@@ -12,7 +12,7 @@ namespace SyvoNo.Triglav
 		public static void doToast()
 		{
 			// Repeat calls during a running toast are dropped instead of restarting it; isToasting
-			// clears only after the fade out.
+			// clears after the fade out, or when a newly loaded toast wakes.
 			if( isToasting ) return;
 			isToasting = true;
 
@@ -39,6 +39,7 @@ namespace SyvoNo.Triglav
 	void Awake()
 	{	
 		_instance = this;
+		isToasting = false;
 
 		startPosition = transform.localPosition;
 	}

@@ -278,6 +278,7 @@ public class UIStatsPanelController : MonoBehaviour {
 		floorSet.setEnableCanvasGroup (false);
 
 		var rt = this.transform as RectTransform;
+		rt.DOKill ();
 		rt.DOAnchorMin (new Vector2 (closedAnchorMin, rt.anchorMin.y), closeDuration).SetEase (closeEase);
 		rt.DOAnchorMax (new Vector2 (closedAnchorMax, rt.anchorMax.y), closeDuration).SetEase (closeEase);
 
@@ -294,6 +295,7 @@ public class UIStatsPanelController : MonoBehaviour {
 		floorSet.setEnableCanvasGroup (false);
 
 		var rt = this.transform as RectTransform;
+		rt.DOKill ();
 		rt.anchorMin = new Vector2 (closedAnchorMin, rt.anchorMin.y);
 		rt.anchorMax = new Vector2 (closedAnchorMax, rt.anchorMax.y);
 

@@ -148,6 +148,9 @@ namespace Tests
 			Assert.Equal(p.artifactGlowColor, p.glowImage.color);
 			Assert.Same(ItemLiblary.pictures["z01_401"], p.picture_paramRoot.GetComponentInChildren<Image>().sprite);
 			Assert.Equal(new[] { "-10", "5", "3" }, new[] { p.special_paramRoot, p.reflect_paramRoot, p.leech_paramRoot }.Select(text));
+			ItemLiblary.instance.getItemStats("z01_401").special = -3600;
+			ui.button(ui.treasuryBoxView, "item").onClick.Invoke();
+			Assert.Equal("No Delay", text(p.special_paramRoot));
 			Assert.Equal(new[] { false, false, false, true }, new[] { p.inventoryButtonSet, p.tradeFromInventryButtonSet, p.storageFromInventryButtonSet, p.exceptInventoryOwnerButtonSet }.Select(c => c.interactable));
 			Assert.False(p.price_paramRoot.activeSelf);
 			Click(ui, "move");

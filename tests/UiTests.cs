@@ -323,7 +323,7 @@ namespace Tests
 			Assert.Equal("4,321", p.floor50KillParam.text);
 			Assert.Equal("12,345", p.goldTotanParam.text);
 			Assert.Equal("1,000", p.nostrumParam.text);
-			Assert.Equal("1234", p.boostUpCpuntParam.text);
+			Assert.Equal("1,234", p.boostUpCpuntParam.text);
 			Assert.Equal("7", p.splendidItemTradeParam.text);
 			Assert.Equal("2", p.lunaticKillParam.text);
 			Assert.Equal(on, p.itemSplendidSwordParam.text);
@@ -400,6 +400,12 @@ namespace Tests
 			Scene.Frames(30);
 			Assert.Equal(0f, Alpha(ui.savedToast));
 			Assert.Equal(start, t.localPosition);
+			UISavedToastController.doToast();
+			Scene.Frames(25);
+			Assert.True(Alpha(ui.savedToast) > 0f);
+			// The scene reloads mid-toast: the new scene's toast still shows.
+			EngineHost.Reset();
+			ui = Build();
 			UISavedToastController.doToast();
 			Scene.Frames(25);
 			Assert.True(Alpha(ui.savedToast) > 0f);
@@ -481,6 +487,13 @@ namespace Tests
 			Assert.Equal(1f, rt.anchorMin.x);
 			Assert.False(release(200));
 			Assert.Equal(0f, rt.anchorMin.x);
+			// Closed during the open slide: it stays closed.
+			s.doOpenTween();
+			Scene.Frames(5);
+			s.doCloseTween();
+			Scene.Frames(30);
+			Assert.Equal(new Vector2(0, 1), new Vector2(rt.anchorMin.x, rt.anchorMax.x));
+			Assert.Equal(0f, s.floorSet.alpha);
 			s.onDownSideButtton(new PointerEventData());
 			s.onDragSideButtton(Drag(5000));
 			Assert.Equal(1f, rt.anchorMin.x);
