@@ -329,7 +329,7 @@ namespace Tests
 			Judgement.Judge(vamp, 50f);
 			float before = thorn.vitality.getCharged();
 			Judgement.Judge(vamp, thorn, false, out exp);
-			Assert.Equal(50f + (before - thorn.vitality.getCharged()) * .5f, vamp.vitality.getCharged(), 3);
+			Assert.Equal(50f + (before - thorn.vitality.getCharged()) * .5f, vamp.vitality.getCharged(), .001f);
 		}
 
 		[Fact]
