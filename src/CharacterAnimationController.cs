@@ -426,7 +426,7 @@ namespace SyvoNo.Triglav
                 // A positive z means dirV lies counter-clockwise from left, so the angle is
                 // flipped to 360 minus the angle. This gives a full 0 to 360 clockwise range,
                 // turned back by 45 degrees so each 90-degree bin is centred on its direction.
-                if (Vector3.Cross((Vector3)Vector2.left, (Vector3)dirV).z > 0)
+                if (Vector3.Cross(Vector2.left, dirV).z > 0)
                     angle = 360 - angle;
                 angle = Mathf.Repeat(angle - 45f, 360f);
 

@@ -387,17 +387,17 @@ namespace SyvoNo.Triglav
             this.kill = new EncedLong(this.kill_init);
 			//----------------------------------------------------------
 			// 固有数値群
-			this.strength = new FloatParameterSet((float)this.strength_init);
+			this.strength = new FloatParameterSet(this.strength_init);
 			// Damage starts at the low value with a random addition of (high - low); with low 2
 			// and high 5 the random part spans 3.
-			this.damage = new FloatParameterSet((float)this.damage_low_init);
+			this.damage = new FloatParameterSet(this.damage_low_init);
 			this.damage.addBaseAddRandom(this.damage_high_init - this.damage_low_init);
-			this.defense = new FloatParameterSet((float)this.defense_init);
-			this.dexterity = new FloatParameterSet((float)this.dexterity_init);
-			this.vitality = new FloatParameterSet((float)this.vitality_init);
+			this.defense = new FloatParameterSet(this.defense_init);
+			this.dexterity = new FloatParameterSet(this.dexterity_init);
+			this.vitality = new FloatParameterSet(this.vitality_init);
 			this.leech = new FloatParameterSet(this.leech_init);
 			this.reflect = new FloatParameterSet(this.reflect_init);
-			this.luck = new FloatParameterSet((float)this.luck_init);
+			this.luck = new FloatParameterSet(this.luck_init);
 			// Speed is scaled into per-second units; with a fixedDeltaTime of 0.02,
 			// triglavFixedTime is 0.04, dTriglavSpeed is 25 and a speed_init of 5.7 becomes 142.5.
 			this.speed = new FloatParameterSet(this.speed_init * dTriglavSpeed);

@@ -17,7 +17,7 @@ namespace SyvoNo.Triglav
 
 		public EncedLong(long value)
 		{
-			this._key = ((long)keySource.Next() << 32) ^ (long)keySource.Next();
+			this._key = ((long)keySource.Next() << 32) ^ keySource.Next();
 			this.write(value);
 		}
 

@@ -290,34 +290,34 @@ namespace SyvoNo.Triglav {
 					// Attack time and special pass isColorInvert so a lower value than the base
 					// item shows as an improvement.
 					setupParam(itemData.attackTime, (baseItemData != null ? baseItemData.attackTime : float.NegativeInfinity), 1.0f, "#0.#", attackSpeed_paramRoot, paramColors, true);
-					setupBasedOnParam(playerKillResult, itemData.attackTime_killOn, (float)itemData.attackTime_killOn_killMax, attackSpeed_killOn_paramRoot, paramColors, true);
-					setupBasedOnParam(playerExpResult, itemData.attackTime_expOn, (float)itemData.attackTime_expOn_expMax, attackSpeed_ExpOn_paramRoot, paramColors, true);
+					setupBasedOnParam(playerKillResult, itemData.attackTime_killOn, itemData.attackTime_killOn_killMax, attackSpeed_killOn_paramRoot, paramColors, true);
+					setupBasedOnParam(playerExpResult, itemData.attackTime_expOn, itemData.attackTime_expOn_expMax, attackSpeed_ExpOn_paramRoot, paramColors, true);
 
 					setupParam(itemData.range, (baseItemData != null ? baseItemData.range : float.NegativeInfinity), "#0.#", attackRange_paramRoot, paramColors);
-					setupBasedOnParam(playerKillResult, itemData.range_killOn, (float)itemData.range_killOn_killMax, attackRange_killOn_paramRoot, paramColors);
-					setupBasedOnParam(playerExpResult, itemData.range_expOn, (float)itemData.range_expOn_expMax, attackRange_ExpOn_paramRoot, paramColors);
+					setupBasedOnParam(playerKillResult, itemData.range_killOn, itemData.range_killOn_killMax, attackRange_killOn_paramRoot, paramColors);
+					setupBasedOnParam(playerExpResult, itemData.range_expOn, itemData.range_expOn_expMax, attackRange_ExpOn_paramRoot, paramColors);
 
 					setupParam(itemData.strength, (baseItemData != null ? baseItemData.strength : float.NegativeInfinity), "F0", strength_paramRoot, paramColors);
-					setupBasedOnParam(playerKillResult, (float)itemData.strength_killOn, (float)itemData.strength_killOn_killMax, strength_killOn_paramRoot, paramColors);
-					setupBasedOnParam(playerExpResult, (float)itemData.strength_expOn, (float)itemData.strength_expOn_expMax, strength_ExpOn_paramRoot, paramColors);
+					setupBasedOnParam(playerKillResult, itemData.strength_killOn, itemData.strength_killOn_killMax, strength_killOn_paramRoot, paramColors);
+					setupBasedOnParam(playerExpResult, itemData.strength_expOn, itemData.strength_expOn_expMax, strength_ExpOn_paramRoot, paramColors);
 
 					setupParam(itemData.defense, (baseItemData != null ? baseItemData.defense : float.NegativeInfinity), "F0", defense_paramRoot, paramColors);
-					setupBasedOnParam(playerKillResult, (float)itemData.defense_killOn, (float)itemData.defense_killOn_killMax, defense_killOn_paramRoot, paramColors);
-					setupBasedOnParam(playerExpResult, (float)itemData.defense_expOn, (float)itemData.defense_expOn_expMax, defense_ExpOn_paramRoot, paramColors);
+					setupBasedOnParam(playerKillResult, itemData.defense_killOn, itemData.defense_killOn_killMax, defense_killOn_paramRoot, paramColors);
+					setupBasedOnParam(playerExpResult, itemData.defense_expOn, itemData.defense_expOn_expMax, defense_ExpOn_paramRoot, paramColors);
 
 					setupParam(itemData.dexterity, (baseItemData != null ? baseItemData.dexterity : float.NegativeInfinity), "F0", dexterity_paramRoot, paramColors);
-					setupBasedOnParam(playerKillResult, (float)itemData.dexterity_killOn, (float)itemData.dexterity_killOn_killMax, dexterity_killOn_paramRoot, paramColors);
-					setupBasedOnParam(playerExpResult, (float)itemData.dexterity_expOn, (float)itemData.dexterity_expOn_expMax, dexterity_ExpOn_paramRoot, paramColors);
+					setupBasedOnParam(playerKillResult, itemData.dexterity_killOn, itemData.dexterity_killOn_killMax, dexterity_killOn_paramRoot, paramColors);
+					setupBasedOnParam(playerExpResult, itemData.dexterity_expOn, itemData.dexterity_expOn_expMax, dexterity_ExpOn_paramRoot, paramColors);
 
 					setupParam(itemData.vitality, (baseItemData != null ? baseItemData.vitality : float.NegativeInfinity), "F0", vitality_paramRoot, paramColors);
-					setupBasedOnParam(playerKillResult, (float)itemData.vitality_killOn, (float)itemData.vitality_killOn_killMax, vitality_killOn_paramRoot, paramColors);
-					setupBasedOnParam(playerExpResult, (float)itemData.vitality_expOn, (float)itemData.vitality_expOn_expMax, vitality_ExpOn_paramRoot, paramColors);
+					setupBasedOnParam(playerKillResult, itemData.vitality_killOn, itemData.vitality_killOn_killMax, vitality_killOn_paramRoot, paramColors);
+					setupBasedOnParam(playerExpResult, itemData.vitality_expOn, itemData.vitality_expOn_expMax, vitality_ExpOn_paramRoot, paramColors);
 
 					// Speed, reflect and leech are multiplied by a display factor (10 or 100)
 					// before formatting; comparison still uses the raw values.
 					setupParam(itemData.speed, (baseItemData != null ? baseItemData.speed : float.NegativeInfinity), 10.0f, "F0", speed_paramRoot, paramColors, false);
-					setupBasedOnParam(playerKillResult, itemData.speed_killOn, (float)itemData.speed_killOn_killMax, speed_killOn_paramRoot, paramColors, false);
-					setupBasedOnParam(playerExpResult, itemData.speed_expOn, (float)itemData.speed_expOn_expMax, speed_ExpOn_paramRoot, paramColors, false);
+					setupBasedOnParam(playerKillResult, itemData.speed_killOn, itemData.speed_killOn_killMax, speed_killOn_paramRoot, paramColors, false);
+					setupBasedOnParam(playerExpResult, itemData.speed_expOn, itemData.speed_expOn_expMax, speed_ExpOn_paramRoot, paramColors, false);
 
 					// special is scaled by 0.0416 and rounded before display and comparison, so
 					// 240 shows as 10; raw values at or below -3600 show "No Delay" text instead of
@@ -326,8 +326,8 @@ namespace SyvoNo.Triglav {
 					// The kill cap is divided by 0.0416 while the value is multiplied by it, so
 					// the gauge maximum (value times cap) stays close to the unscaled product,
 					// e.g. 240*0.0416=10 and 5/0.0416≈120 gives 1200 against 240*5.
-					setupBasedOnParam(playerKillResult, Mathf.Round(itemData.special_killOn * 0.0416f), (float)Mathf.RoundToInt(itemData.special_killOn_killMax / 0.0416f), special_killOn_paramRoot, paramColors, true);
-					setupBasedOnParam(playerExpResult, Mathf.Round(itemData.special_expOn * 0.0416f), (float)Mathf.RoundToInt(itemData.special_expOn_expMax / 0.0416f), special_ExpOn_paramRoot, paramColors, true);
+					setupBasedOnParam(playerKillResult, Mathf.Round(itemData.special_killOn * 0.0416f), Mathf.RoundToInt(itemData.special_killOn_killMax / 0.0416f), special_killOn_paramRoot, paramColors, true);
+					setupBasedOnParam(playerExpResult, Mathf.Round(itemData.special_expOn * 0.0416f), Mathf.RoundToInt(itemData.special_expOn_expMax / 0.0416f), special_ExpOn_paramRoot, paramColors, true);
 
 					setupParam(itemData.reflect, (baseItemData != null ? baseItemData.reflect : float.NegativeInfinity), 100.0f, "F0", reflect_paramRoot, paramColors, false);
 
@@ -609,7 +609,7 @@ namespace SyvoNo.Triglav {
 				// The gauge fills as the player's counter approaches value times cap; a cap of
 				// zero makes max zero, and the division then gives infinity or NaN before Clamp01.
 				float max = (value * valueMax);
-				barGaugeController.quantity = Mathf.Clamp01((float)current / (float)max);
+				barGaugeController.quantity = Mathf.Clamp01(current / max);
 
 				Color normalColor;
 				// A positive bonus uses the greater colour unless inverted, as with attack time

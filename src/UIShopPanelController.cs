@@ -153,7 +153,7 @@ namespace SyvoNo.Triglav
 		}
 		GameObject createShopItem(string itemID, ItemStatsDataSet itemStats)
 		{
-			GameObject			inst = (GameObject) Instantiate(itemTemplate, itemTemplate.transform.parent, false);
+			GameObject			inst = Instantiate(itemTemplate, itemTemplate.transform.parent, false);
 			setItemDispDatas(inst, itemStats);
 			addButtonListener(itemID, inst);
 			inst.SetActive(true);

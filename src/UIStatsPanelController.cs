@@ -213,7 +213,7 @@ public class UIStatsPanelController : MonoBehaviour {
 		var rt = this.transform as RectTransform;
 		// A press starts the drag from the tab width, so the panel first moves out by the tab
 		// before any drag delta is added.
-		panelSlide = (float)tabWidth;
+		panelSlide = tabWidth;
 		setSidePanelSlide (rt, panelSlide);
 	}
 
