@@ -523,7 +523,7 @@ namespace SyvoNo.Triglav {
 			Text paramText = null;
 			Text[] paramTexts = paramRoot.GetComponentsInChildren<Text>();
 			foreach(Text text in paramTexts) {
-				if(text.name.ToLower() == "param") {
+				if(text.name.ToLower() == paramTextName) {
 					paramText = text;
 					break;
 				}

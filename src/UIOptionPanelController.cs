@@ -213,7 +213,7 @@ namespace SyvoNo.Triglav
         {
             // Defaults in mixer units: master 0, background music -10, sound effects 0. They are
             // saved as well as applied.
-            setMixerVolumes(0.0f, -10.0f, 0.0f);
+            setMixerVolumes(Gatekeeper.defaultMasterVolume, Gatekeeper.defaultBGMVolume, Gatekeeper.defaultSEVolume);
         }
 
         /// <summary>

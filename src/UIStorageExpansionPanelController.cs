@@ -89,7 +89,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		int slotCount = Universe.getStorageSlotCount ();
 		// Slots still purchasable under the 135 cap. With 100 owned, 35 are left, so only the 5,
 		// 10, 20 and 30 packs can be enabled.
-		int slotCeitig = 135 - slotCount;
+		int slotCeitig = Universe.storageSlotCountMax - slotCount;
 
 		//スロットが足りない時はアクティブにならないように
 		if (price5 != null) {
@@ -163,7 +163,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		int nextSlotCount = slotCount + addSlotCount;
 
 		//処理チェック（過剰課金防止）
-		return nextSlotCount <= 135;
+		return nextSlotCount <= Universe.storageSlotCountMax;
 	}
 
 	//スロット拡張などの課金プロセスを確認し、正常に処理終了しなかった場合に応答する

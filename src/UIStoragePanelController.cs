@@ -38,7 +38,7 @@ public class UIStoragePanelController : MonoBehaviour {
 	/// Refreshed from Universe by updateSlotCount. The count effect reads this cached value, not
 	/// the live count.
 	/// </summary>
-	private int slotCount = 15;
+	private int slotCount = Universe.storageSlotCountInit;
 	private float countColorEffect1AnimateTime = 0;
 
 	private List<StorageDataSet> _itemList = new List<StorageDataSet>();
@@ -164,7 +164,7 @@ public class UIStoragePanelController : MonoBehaviour {
 		countText.text = this._itemList.Count + "/" + slotCount;
 
 		//残り番号が拡張番号以下の場合はボタンを消す
-		if (135 - slotCount >= UIStorageExpansionPanelController.slotSellMin) {
+		if (Universe.storageSlotCountMax - slotCount >= UIStorageExpansionPanelController.slotSellMin) {
 			addSlotButton.gameObject.SetActive (true);
 		} else {
 			addSlotButton.gameObject.SetActive (false);
@@ -323,7 +323,7 @@ public class UIStoragePanelController : MonoBehaviour {
 		int lefts = slotCount - _itemList.Count;
 		// The pulse effect is skipped at the 135 cap, because a full chest that cannot grow has
 		// nothing to warn about. The time wraps in 0..1.
-		if (slotCount < 135 && lefts < slotCountEffectStartUnderEmptySlotCount) {
+		if (slotCount < Universe.storageSlotCountMax && lefts < slotCountEffectStartUnderEmptySlotCount) {
 			countText.color = slotCountColorEffect.Evaluate (countColorEffect1AnimateTime);
 			countColorEffect1AnimateTime += Time.fixedDeltaTime * slotCountColorEffectSpeed;
 			if (countColorEffect1AnimateTime > 1.0f) {
