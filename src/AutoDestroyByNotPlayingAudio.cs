@@ -4,11 +4,11 @@ namespace SyvoNo.Triglav {
   public class AutoDestroyByNotPlayingAudio : MonoBehaviour {
     bool played;
     void FixedUpdate() {
-      var ac = GetComponent<AudioSource>();
-      if (ac != null) {
+      var audioSource = GetComponent<AudioSource>();
+      if (audioSource != null) {
         // The first tick with an AudioSource only marks it as seen, so a clip that has not started
         // yet is not destroyed at once.
-        if (played && !ac.isPlaying) {
+        if (played && !audioSource.isPlaying) {
           Destroy(this.gameObject);
         } else {
           played = true;

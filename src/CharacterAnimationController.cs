@@ -106,8 +106,8 @@ namespace SyvoNo.Triglav
         {
             if (this.state != State.Blank)
             {
-                var a = this.animationSelect();
-                this.doInstantiateSelected(a);
+                var selected = this.animationSelect();
+                this.doInstantiateSelected(selected);
 
                 updateSpriteOffset();
             }
@@ -143,7 +143,7 @@ namespace SyvoNo.Triglav
                 instance.transform.localPosition = new Vector3(0, 0, instance.transform.localPosition.z);
 
 
-                SpriteAnimation a1 = instance.GetComponent<SpriteAnimation>();
+                SpriteAnimation newAnimation = instance.GetComponent<SpriteAnimation>();
 
                 if (this.currentInstance != null)
                 {
@@ -151,8 +151,8 @@ namespace SyvoNo.Triglav
                     // one's control parameters, so a turn does not restart the cycle.
                     if (this.state == this.currentState)
                     {
-                        SpriteAnimation a2 = this.currentInstance.GetComponent<SpriteAnimation>();
-                        a1.copyCtrlParamFromSpriteAnimation(a2);
+                        SpriteAnimation oldAnimation = this.currentInstance.GetComponent<SpriteAnimation>();
+                        newAnimation.copyCtrlParamFromSpriteAnimation(oldAnimation);
                     }
                     else if (this.pc != null)
                     {
@@ -161,12 +161,12 @@ namespace SyvoNo.Triglav
                         // the next frame.
                         if (this.currentState == State.Attack)
                         {
-                            SpriteAnimation a2 = this.currentInstance.GetComponent<SpriteAnimation>();
+                            SpriteAnimation oldAnimation = this.currentInstance.GetComponent<SpriteAnimation>();
 
                             float remainTime;
                             int nextFrameIndex;
                             int keyframeCount;
-                            getAttackRemainKeyFrameCountAndTime(a2, out remainTime, out nextFrameIndex, out keyframeCount);
+                            getAttackRemainKeyFrameCountAndTime(oldAnimation, out remainTime, out nextFrameIndex, out keyframeCount);
 
                             if (keyframeCount > 0)
                                 this.attackForceNextFrameIndex = nextFrameIndex;
@@ -180,7 +180,7 @@ namespace SyvoNo.Triglav
                         else if (this.state == State.Attack && 
                                  Time.time < this.pcNextAttackStartMinTime && this.attackForceNextFrameIndex > 0)
                         {
-                            a1.setForceFrameIndex(this.attackForceNextFrameIndex);
+                            newAnimation.setForceFrameIndex(this.attackForceNextFrameIndex);
                             this.attackForceNextFrameIndex = 0;
                         }
                     }
@@ -193,18 +193,18 @@ namespace SyvoNo.Triglav
 
                 Rect sizeRect;
                 Vector2 offset;
-                if (a1 != null)
+                if (newAnimation != null)
                 {
-                    sizeRect = a1.sizeRect;
-                    offset = a1.pivotOffset;
+                    sizeRect = newAnimation.sizeRect;
+                    offset = newAnimation.pivotOffset;
 
                     if (this.state == State.Attack)
                     {
                         // Handlers go only on attack instances. Subscribers see this controller as
                         // the sender, not the SpriteAnimation.
-                        a1.StartFrame += onAttackStartFrame;
-                        a1.KeyFrame += onAttackKeyFrame;
-                        a1.LastFrame += onAttackLastFrame;
+                        newAnimation.StartFrame += onAttackStartFrame;
+                        newAnimation.KeyFrame += onAttackKeyFrame;
+                        newAnimation.LastFrame += onAttackLastFrame;
                     }
                 }
                 else

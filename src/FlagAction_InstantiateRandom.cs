@@ -122,13 +122,13 @@ namespace SyvoNo.Triglav
 				// to draw from 1..fullWeight. With weights 1, 3 and 6 the draw is 1..10: a draw of
 				// 5..10 picks 6, 2..4 picks 3, and 1 picks 1.
 				fullWeight++;
-				int fullWeight_ = fullWeight;
+				int restWeight = fullWeight;
 				int randomWeight = Random.Range( 1, fullWeight );
 
 				for ( int index = prefabs.Count - 1; index >= 0; index -- )
 				{
-					fullWeight_ -= prefabs[ index ].weight;
-					if ( fullWeight_ <= randomWeight )
+					restWeight -= prefabs[ index ].weight;
+					if ( restWeight <= randomWeight )
 					{
 						selectIndex = index;
 						break;

@@ -151,15 +151,15 @@ namespace SyvoNo.Triglav
         private static void mathReflectAndLeech(CommonStats attacker, CommonStats defander, float damage)
         {
             var defReflect = defander.reflect.mathTotal();
-            float get = damage * defReflect;
+            float reflected = damage * defReflect;
             // reflect
             float recovery = mathDamageRecovery(defander, attacker);
-            get = mathFinalDamage(get, recovery, true);
+            reflected = mathFinalDamage(reflected, recovery, true);
             // leech
             var leech = damage * attacker.leech.mathTotal();
             // Leech and reflection are netted into one change: leech 3 and reflect 5 gives a net
             // loss of 2.
-            var final = leech - get;
+            var final = leech - reflected;
             if (final != 0) attacker.vitality.diffCharged(final);
         }
     }

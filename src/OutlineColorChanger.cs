@@ -6,9 +6,9 @@ namespace SyvoNo.Triglav {
     float _t;
     Material material;
     void Awake() {
-      var s = GetComponent<SpriteRenderer>();
-      if (s != null) {
-        material = s.material;
+      var spriteRenderer = GetComponent<SpriteRenderer>();
+      if (spriteRenderer != null) {
+        material = spriteRenderer.material;
       } else {
         Destroy(this);
       }

@@ -9,10 +9,10 @@ namespace SyvoNo.Triglav {
       checkParticleSystem();
     }
     void checkParticleSystem() {
-      var p = GetComponent<ParticleSystem>();
+      var particle = GetComponent<ParticleSystem>();
       // Needs a ParticleSystem on the same object; IsAlive also counts child systems, so the
       // object stays until all have finished.
-      if (!p.IsAlive()) {
+      if (!particle.IsAlive()) {
         Destroy(this.gameObject);
       }
     }

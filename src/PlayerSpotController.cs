@@ -52,16 +52,16 @@ namespace SyvoNo.Triglav {
       isCurrentHigh = isHigh;
     }
     bool checkItemAndAddEvent() {
-      bool r = false;
-      var i = UIInventoryController.getItemByName(itemName);
-      if (i >= 0) {
-        var item = UIInventoryController.instance.slotItems[i];
+      bool isFound = false;
+      var slotIndex = UIInventoryController.getItemByName(itemName);
+      if (slotIndex >= 0) {
+        var item = UIInventoryController.instance.slotItems[slotIndex];
         // Each successful check subscribes again, so the handler can be registered more than once
         // on the same item.
         item.m_onUnload += onRemoveItem;
-        r = true;
+        isFound = true;
       }
-      return r;
+      return isFound;
     }
   }
 }

@@ -593,10 +593,10 @@ namespace SyvoNo.Triglav {
 			glowImage.color = glowColor;
 		}
 
-		static void setupBasedOnParam(EncedLong xxxInst, float value, float valueMax, GameObject paramRoot, Dictionary<ItemParameterQuality, Color> paramColors) {
-			setupBasedOnParam(xxxInst, value, valueMax, paramRoot, paramColors, false);
+		static void setupBasedOnParam(EncedLong basedOnCounter, float value, float valueMax, GameObject paramRoot, Dictionary<ItemParameterQuality, Color> paramColors) {
+			setupBasedOnParam(basedOnCounter, value, valueMax, paramRoot, paramColors, false);
 		}
-		static void setupBasedOnParam(EncedLong xxxInst, float value, float valueMax, GameObject paramRoot, Dictionary<ItemParameterQuality, Color> paramColors, bool isColorInvert) {
+		static void setupBasedOnParam(EncedLong basedOnCounter, float value, float valueMax, GameObject paramRoot, Dictionary<ItemParameterQuality, Color> paramColors, bool isColorInvert) {
 
 			if(value != 0.0f) {
 				paramRoot.SetActive(true);
@@ -605,7 +605,7 @@ namespace SyvoNo.Triglav {
 				
 				UIBarGaugeController barGaugeController = paramRoot.GetComponentInChildren<UIBarGaugeController>();
 				
-				long current = xxxInst.read();
+				long current = basedOnCounter.read();
 				// The gauge fills as the player's counter approaches value times cap; a cap of
 				// zero makes max zero, and the division then gives infinity or NaN before Clamp01.
 				float max = (value * valueMax);

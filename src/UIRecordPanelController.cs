@@ -105,7 +105,7 @@ namespace SyvoNo.Triglav
         public void doOpen()
         {
             // Fields are filled before the panel becomes visible, so stale values never show.
-            dpUpdateParams();
+            doUpdateParams();
 
             var canvasGroup = GetComponent<CanvasGroup>();
 
@@ -122,7 +122,7 @@ namespace SyvoNo.Triglav
             _isOpen = false;
         }
 
-        private void dpUpdateParams()
+        private void doUpdateParams()
         {
             // Needs a live PlayerController.instance; it is not null-checked here.
             nameText.text = nameHeadText + PlayerController.instance.stats.dispName;

@@ -243,9 +243,9 @@ public class UIStatsPanelController : MonoBehaviour {
 	private void setSidePanelSlide(RectTransform rt, float pSlide) {
 		// The anchor offset is slide divided by reference width. The max anchor stays one full
 		// width beyond min, so the panel keeps its size while sliding.
-		float pSlideMina = pSlide / referenceResolutionX;
-		rt.anchorMin = new Vector2 (pSlideMina, rt.anchorMin.y);
-		rt.anchorMax = new Vector2 (1.0f + pSlideMina, rt.anchorMax.y);
+		float slideAnchor = pSlide / referenceResolutionX;
+		rt.anchorMin = new Vector2 (slideAnchor, rt.anchorMin.y);
+		rt.anchorMax = new Vector2 (1.0f + slideAnchor, rt.anchorMax.y);
 	}
 
 	/****  Tween  ****/

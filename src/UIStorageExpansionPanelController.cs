@@ -89,11 +89,11 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		int slotCount = Universe.getStorageSlotCount ();
 		// Slots still purchasable under the 135 cap. With 100 owned, 35 are left, so only the 5,
 		// 10, 20 and 30 packs can be enabled.
-		int slotCeitig = Universe.storageSlotCountMax - slotCount;
+		int slotsLeft = Universe.storageSlotCountMax - slotCount;
 
 		//スロットが足りない時はアクティブにならないように
 		if (price5 != null) {
-			if (slotCeitig >= 5) {
+			if (slotsLeft >= 5) {
 				// Even when a pack fits, it is enabled only if IAP finished initialising without
 				// failure.
 				buttonAdd5.interactable = isActive;
@@ -104,7 +104,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		}
 
 		if (price10 != null) {
-			if (slotCeitig >= 10) {
+			if (slotsLeft >= 10) {
 				buttonAdd10.interactable = isActive;
 				price10.text = IAP_Manager.instance.getLocalizedPriceString ("storage_slot10");
 			} else {
@@ -113,7 +113,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		}
 
 		if (price20 != null) {
-			if (slotCeitig >= 20) {
+			if (slotsLeft >= 20) {
 				buttonAdd20.interactable = isActive;
 				price20.text = IAP_Manager.instance.getLocalizedPriceString ("storage_slot20");
 			} else {
@@ -122,7 +122,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		}
 
 		if (price30 != null) {
-			if (slotCeitig >= 30) {
+			if (slotsLeft >= 30) {
 				buttonAdd30.interactable = isActive;
 				price30.text = IAP_Manager.instance.getLocalizedPriceString ("storage_slot30");
 			} else {
@@ -131,7 +131,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		}
 
 		if (price50 != null) {
-			if (slotCeitig >= 50) {
+			if (slotsLeft >= 50) {
 				buttonAdd50.interactable = isActive;
 				price50.text = IAP_Manager.instance.getLocalizedPriceString ("storage_slot50");
 			} else {
@@ -140,7 +140,7 @@ public class UIStorageExpansionPanelController : MonoBehaviour {
 		}
 
 		if (price100 != null) {
-			if (slotCeitig >= 100) {
+			if (slotsLeft >= 100) {
 				buttonAdd100.interactable = isActive;
 				price100.text = IAP_Manager.instance.getLocalizedPriceString ("storage_slot100");
 			} else {
