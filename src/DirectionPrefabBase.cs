@@ -52,22 +52,19 @@ namespace SyvoNo.Triglav
                 case 1:
                     if (moveUp != null)
                     {
-                        prefab = moveUp;
-                        return prefab;
+                        return moveUp;
                     }
                     break;
                 case 2:
                     if (moveRight != null)
                     {
-                        prefab = moveRight;
-                        return prefab;
+                        return moveRight;
                     }
                     break;
                 case 4:
                     if (moveLeft != null)
                     {
-                        prefab = moveLeft;
-                        return prefab;
+                        return moveLeft;
                     }
                     break;
             }

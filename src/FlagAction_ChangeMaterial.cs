@@ -59,22 +59,20 @@ namespace SyvoNo.Triglav
 		/// </summary>
 		protected static void setMaterials( Renderer target, FlagAction_ChangeMaterial_DataSet targetSet )
 		{
-			Material[] tmp_materials = target.materials;
+			Material[] materials = target.materials;
 
-			int materialsLength = tmp_materials.Length;
-
-			for ( int i = 0; i < materialsLength; i++ )
+			for ( int i = 0; i < materials.Length; i++ )
 			{
 				if ( i < targetSet.materials.Length && targetSet.materials[i] != null )
 				{
-					Destroy( tmp_materials[ i ] );
-					tmp_materials[ i ] = new Material( targetSet.materials[i] );
+					Destroy( materials[ i ] );
+					materials[ i ] = new Material( targetSet.materials[i] );
 				}
 			}
 
 	        // Renderer.materials returns a copy, so the array has to be assigned back for the
 	        // change to apply.
-	        target.materials = tmp_materials;
+	        target.materials = materials;
 		}
 		
 		public void doAction( FlagControllerActionType actionsType )

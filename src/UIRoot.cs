@@ -203,9 +203,8 @@ namespace SyvoNo.Triglav
 			// be used until revive restores it.
 			CommonHelper.setEnableInteractableCanvasGroup(cg, false);
 
-			// The ternary result is always overwritten by the branch below; only the revive cover
-			// shows the penalty text.
-			CanvasGroup		cover = !isRevive?_instance.deadCoverRip : _instance.deadCoverTemp;
+			// Only the revive cover shows the penalty text.
+			CanvasGroup		cover;
 			if( isRevive ) {
 				cover = _instance.deadCoverTemp;
 				setDeadCoverPenaltyValues(goldPenalty, experiencePenalty);

@@ -162,7 +162,7 @@ public class UIStatsPanelController : MonoBehaviour {
 		attackSpeed.text = Mathf.RoundToInt (stats.attackTime.mathTotal ()).ToString ();
 		attackRange.text = Mathf.RoundToInt (stats.attackDistance.mathTotal ()).ToString ();
 
-		float strengthVal = (stats.strength.mathTotal ());
+		float strengthVal = stats.strength.mathTotal ();
 		strengthValue.text = Mathf.RoundToInt (strengthVal).ToString ();
 		defenceValue.text = Mathf.RoundToInt (stats.defense.mathTotal ()).ToString ();
 		dexterityValue.text = Mathf.RoundToInt (stats.dexterity.mathTotal ()).ToString ();
