@@ -64,8 +64,6 @@ namespace SyvoNo.Triglav
 			{
 				foreach ( FlagController_InstantiationPositionSet positionSet in positions )
 				{
-					// The random key can be close to int.MaxValue, where the Comparer subtraction
-					// overflows.
 					positionSet.weight = Random.Range( 0, int.MaxValue );
 				}
 

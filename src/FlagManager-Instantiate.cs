@@ -59,8 +59,6 @@ namespace SyvoNo.Triglav
 		{
 			public int Compare( FlagController_InstantiationPositionSet a, FlagController_InstantiationPositionSet b )
 			{
-				// The subtraction can overflow when the weights are far apart, for example when
-				// one is near int.MaxValue and the other is near 0.
 				return a.weight - b.weight;
 			}
 		}
